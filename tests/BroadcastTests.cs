@@ -79,6 +79,15 @@ namespace JalneNia.MessageClasses.Standard.Tests
         }
 
         [Fact]
+        public void BroadcastOfTextDeliversTheMessagesItParses()
+        {
+            JalneNiaMessageClientHelper.Instance.BroadcastMessage(this, "CustomerGPS|12|3|45|678|05.03.2024 14:07:09|DEV-1##CustomerGPS|x##CustomerGPS|13|4|46|679|05.03.2024 14:08:00|DEV-2");
+
+            Assert.Equal("DEV-1", ((CustomerGPSMessage)Receive("12")).DeviceId);
+            Assert.Equal(46, ((CustomerGPSMessage)Receive("13")).VehicleId);
+        }
+
+        [Fact]
         public void KillInstanceDisposesTheClient()
         {
             var killed = JalneNiaMessageClientHelper.Instance;
