@@ -1,9 +1,7 @@
 using System;
 using System.Text;
 using System.Threading.Tasks;
-using JalneNia.MessageClasses.Standard;
 using RabbitMQ.Client;
-using SLib;
 using Xunit;
 
 namespace JalneNia.MessageClasses.Standard.Tests

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using JalneNia.MessageClasses.Standard;
 using SLib;
 using Xunit;
 
