@@ -103,8 +103,8 @@ namespace JalneNia.MessageClasses.Standard
 
         /// <summary>
         /// Tries the fixed formats with the invariant culture first, then falls back to a
-        /// culture-dependent parse. A null value throws from Trim, and Convert.ToDateTime(null)
-        /// would otherwise return DateTime.MinValue.
+        /// culture-dependent parse. A null value throws from Trim and skips the fallback, where
+        /// Convert.ToDateTime(null) would return DateTime.MinValue.
         /// </summary>
         public static DateTime ConvertToDateTime(string value, string[] dateFormats = null)
         {
@@ -114,7 +114,7 @@ namespace JalneNia.MessageClasses.Standard
                     dateFormats ?? new[] { DateFormat, DateTimeFormat, DateTimeFormatLong },
                     CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal);
             }
-            catch
+            catch (FormatException)
             {
                 // The fallback depends on the current thread culture, so the same text can parse
                 // differently on different hosts.

@@ -67,6 +67,9 @@ namespace JalneNia.MessageClasses.Standard.Tests
             message.CreatedOnString = "31.02.2024 99:00";
             var error = Assert.Throws<Exception>(() => message.CreatedOn);
             Assert.Contains("31.02.2024 99:00", error.Message);
+
+            message.UpdatedOnString = null;
+            Assert.Throws<Exception>(() => message.UpdatedOn);
         }
     }
 }
