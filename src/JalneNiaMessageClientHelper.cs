@@ -95,7 +95,7 @@ namespace JalneNia.MessageClasses.Standard
         {
             // The routing key is the port id text, or an empty string when the message is not a
             // port message. The send waits for the broker rather than firing and forgetting.
-            base.BroadcastMessage(sender, message.Name, message, string.Format("{0}", ((message as IPortMessage))?.PortId), fireAndForget: false);
+            base.BroadcastMessage(sender, message.Name, message, string.Format("{0}", (message as IPortMessage)?.PortId), fireAndForget: false);
         }
 
         /// <summary>
