@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using SLib.Logger;
 
@@ -61,7 +60,7 @@ namespace JalneNia.MessageClasses.Standard
                         var interfaceMessageType = typeof(IInterfaceMessage);
                         // Only this assembly is searched for a parser class whose name equals the
                         // key.
-                        foreach (var messageType in interfaceMessageType.Assembly.GetTypes().ToList())
+                        foreach (var messageType in interfaceMessageType.Assembly.GetTypes())
                             if (messageType.GetInterface(interfaceMessageType.Name) == interfaceMessageType && messageType.Name.ToUpper() == interfaceMessageKey)
                             {
                                 try { interfaceMessage = Activator.CreateInstance(messageType) as IInterfaceMessage; }
