@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Reflection;
 using SLib.Logger;
 
 namespace JalneNia.MessageClasses.Standard
